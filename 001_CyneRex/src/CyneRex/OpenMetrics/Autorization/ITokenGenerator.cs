@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace CyneRex.OpenMetrics.Autorization
+{
+    public interface ITokenGenerator
+    {
+        Task<string> GetToken();
+    }
+}

@@ -1,0 +1,232 @@
+using DllCheckingProcessor.Checking;
+using Extreme.Net;
+using NLog;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using CyneRex.InterfacesLibrary.Enums.Http;
+
+public sealed class HttpProbe : IDisposable
+{
+    private static Logger logger = LogManager.GetCurrentClassLogger();
+
+    private HttpClient client;
+
+    private ProxyHandler proxyHandler;
+
+    private gg dnsblChecker;
+
+    private CurlWrapper wrapper;
+
+    private bool initialized;
+
+    private bool disposed;
+
+    private HttpRequestMessage request;
+
+    private HttpResponseMessage response;
+
+    private TimeSpan? timeToReceiveAllData;
+
+    private TimeSpan? timeToFirstData;
+
+    public HttpProbe(CurlWrapper a)
+    {
+        wrapper = a;
+        Initialize();
+    }
+
+    public void Dispose()
+    {
+        // Dispose runs its body once; later calls return immediately.
+        if (disposed)
+        {
+            return;
+        }
+        disposed = true;
+        client?.Dispose();
+        dnsblChecker?.Dispose();
+    }
+
+    public async Task RunAsync()
+    {
+        if (!initialized)
+        {
+            return;
+        }
+        if (wrapper.IsDnsbl)
+        {
+            // DnsblTimeout is in seconds here and is passed as milliseconds (×1000) when the
+            // checker is created.
+            wrapper.HasInDnsbl = await dnsblChecker.bvi(wrapper.RealIP).WithTimeout(TimeSpan.FromSeconds(wrapper.DnsblTimeout));
+            return;
+        }
+        TimeSpan val = TimeSpan.FromMilliseconds(wrapper.Timeout);
+        // A null response means the send failed or threw. That case is reported through IsError.
+        HttpResponseMessage val2 = await SendRequestAsync(request).WithTimeout(val);
+        response = val2;
+        if (response != null)
+        {
+            // The body is read in full before the timings are used, so the ReadingEnded handler
+            // has filled them in. If it never fired, Latency and Speed keep their previous values.
+            byte[] array = await response.Content.ReadAsByteArrayAsync();
+            if (timeToFirstData.HasValue)
+            {
+                wrapper.Latency = (int)timeToFirstData.Value.TotalMilliseconds;
+            }
+            if (timeToReceiveAllData.HasValue)
+            {
+                // Kilobytes per second over the whole body: 204800 bytes received in 2 s gives
+                // 100.
+                wrapper.Speed = (double)array.Length / timeToReceiveAllData.Value.TotalSeconds / 1024.0;
+            }
+            wrapper.Header = response.Headers?.ToString();
+            wrapper.Header += string.Join(string.Empty, proxyHandler.LastRequestData.GetNewCookiesIncludingRedirects().Select(a => string.Format(hc.cah(1012987391), a)));
+            wrapper.ResultBytes = new List<byte>(array);
+            // Both bounds are inclusive: a body of exactly ResultBytesMin or ResultBytesMax bytes
+            // counts as acceptable.
+            wrapper.ResultBytesOk = !(array.Length < wrapper.ResultBytesMin || array.Length > wrapper.ResultBytesMax);
+            wrapper.IsError = false;
+            wrapper.ReturnCode = (long)(int)response.StatusCode;
+        }
+        else
+        {
+            wrapper.IsError = true;
+        }
+    }
+
+    private void Initialize()
+    {
+        if (initialized)
+        {
+            return;
+        }
+        initialized = true;
+        if (wrapper.IsDnsbl)
+        {
+            dnsblChecker = gg.bvq(wrapper.DnsblBases, wrapper.DnsblTimeout * 1000);
+            return;
+        }
+        ProxyClient by;
+        switch ((ProxyProtocolV4)wrapper.ProxyType)
+        {
+            case ProxyProtocolV4.SOCKS4:
+                by = new Socks4ProxyClient(wrapper.ProxyAddress, wrapper.Port)
+                {
+                    Username = wrapper.Login,
+                    Password = wrapper.Pass,
+                    ConnectTimeout = wrapper.Timeout,
+                    ReadWriteTimeout = wrapper.Timeout
+                };
+                break;
+            case ProxyProtocolV4.SOCKS5:
+                by = new Socks5ProxyClient(wrapper.ProxyAddress, wrapper.Port)
+                {
+                    Username = wrapper.Login,
+                    Password = wrapper.Pass,
+                    ConnectTimeout = wrapper.Timeout,
+                    ReadWriteTimeout = wrapper.Timeout
+                };
+                break;
+            case ProxyProtocolV4.HTTP:
+            default:
+                by = new HttpProxyClient(wrapper.ProxyAddress, wrapper.Port)
+                {
+                    Username = wrapper.Login,
+                    Password = wrapper.Pass,
+                    ConnectTimeout = wrapper.Timeout,
+                    ReadWriteTimeout = wrapper.Timeout
+                };
+                break;
+        }
+        TimeSpan val2 = TimeSpan.FromSeconds((double)wrapper.Timeout);
+        proxyHandler = new ProxyHandler(by, val2, val2, val2);
+        proxyHandler.ReadingEnded += delegate(object a, ProxyHandler.MyEventArgs args)
+        {
+            timeToReceiveAllData = args.TimeTakenToReceiveAllData;
+            timeToFirstData = args.TimeTakenToReceiveFirstPortionOfData;
+        };
+        if (!string.IsNullOrEmpty(wrapper.POST))
+        {
+            request = new HttpRequestMessage(HttpMethod.Post, wrapper.TargetAddress);
+            Dictionary<string, string> dictionary = new Dictionary<string, string>();
+            // POST is read as "key=value" pairs separated by ';' and sent form-encoded.
+            string[] array = wrapper.POST.Split(new char[1]
+            {
+                ';'
+            });
+            foreach (string text in array)
+            {
+                string[] array2 = text.Split(new char[1]
+                {
+                    '='
+                });
+                if (array2.Length == 2)
+                {
+                    // Only pieces with exactly one '=' are kept, so a value that itself contains
+                    // '=' is dropped. A repeated key makes Add throw, and construction fails.
+                    dictionary.Add(array2[0], array2[1]);
+                }
+            }
+            request.Content = new FormUrlEncodedContent((IEnumerable<KeyValuePair<string, string>>)dictionary);
+        }
+        else
+        {
+            request = new HttpRequestMessage(HttpMethod.Get, wrapper.TargetAddress);
+        }
+        if (!string.IsNullOrEmpty(wrapper.Referer))
+        {
+            request.Headers.Add(hc.cah(1012987367), wrapper.Referer);
+        }
+        if (!string.IsNullOrEmpty(wrapper.Cookie))
+        {
+            request.Headers.Add(hc.cah(1012987345), wrapper.Cookie);
+        }
+        if (!string.IsNullOrEmpty(wrapper.UserAgent))
+        {
+            request.Headers.Add(hc.cah(1012987330), wrapper.UserAgent);
+        }
+        if (wrapper.AditionalHeaders != null)
+        {
+            string[] aditionalHeaders = wrapper.AditionalHeaders;
+            foreach (string text2 in aditionalHeaders)
+            {
+                string[] array3 = text2.Split(new char[1]
+                {
+                    ':'
+                });
+                // Only lines with exactly one ':' are added, so a value containing ':' is skipped.
+                // The value is added untrimmed.
+                if (array3.Length == 2)
+                {
+                    request.Headers.Add(array3[0], array3[1]);
+                }
+            }
+        }
+        // Redirects are followed only when FollowLocation is exactly 1.
+        proxyHandler.AllowAutoRedirect = wrapper.FollowLocation == 1;
+        // Passing true makes the client own the handler, so disposing the client also disposes
+        // proxyHandler.
+        client = new HttpClient((HttpMessageHandler)proxyHandler, true);
+    }
+
+    private async Task<HttpResponseMessage> SendRequestAsync(HttpRequestMessage a)
+    {
+        HttpResponseMessage result = null;
+        try
+        {
+            result = await client.SendAsync(a).ConfigureAwait(false);
+        }
+        catch (Exception ex)
+        {
+            // Exceptions raised after Dispose are not logged.
+            if (!disposed)
+            {
+                logger.Trace<Exception>(ex);
+            }
+        }
+        return result;
+    }
+}
