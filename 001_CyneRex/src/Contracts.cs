@@ -55,3 +55,21 @@ internal interface IHealthReportProcessor
 {
     HealthReport Process(HealthReport report);
 }
+
+internal class AuthRequest
+{
+}
+
+internal class TokenCredentials
+{
+}
+
+internal class UserClaims
+{
+}
+
+internal class UrlContext
+{
+    public Uri BaseUri { get; set; }
+    public Uri RequestUri { get; set; }
+}
