@@ -4,6 +4,6 @@ namespace CyneRex.OpenMetrics.Autorization
 {
     internal class UriResolver : IUriResolver
     {
-        public Uri ResolveUri(UrlContext context) => context.RequestUri == null ? context.BaseUri : new Uri(context.BaseUri, context.RequestUri);
+        public Uri ResolveUri(UrlContext context) => new Uri(context.BaseUri, context.RequestUri);
     }
 }
