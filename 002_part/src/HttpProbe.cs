@@ -141,7 +141,7 @@ public sealed class HttpProbe : IDisposable
                 };
                 break;
         }
-        TimeSpan val2 = TimeSpan.FromSeconds((double)wrapper.Timeout);
+        TimeSpan val2 = TimeSpan.FromMilliseconds((double)wrapper.Timeout);
         proxyHandler = new ProxyHandler(by, val2, val2, val2);
         proxyHandler.ReadingEnded += delegate(object a, ProxyHandler.MyEventArgs args)
         {
