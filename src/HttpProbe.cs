@@ -32,9 +32,9 @@ public sealed class HttpProbe : IDisposable
 
     private TimeSpan? timeToFirstData;
 
-    public HttpProbe(CurlWrapper a)
+    public HttpProbe(CurlWrapper wrapper)
     {
-        wrapper = a;
+        this.wrapper = wrapper;
         Initialize();
     }
 
@@ -63,15 +63,13 @@ public sealed class HttpProbe : IDisposable
             wrapper.HasInDnsbl = await dnsblChecker.bvi(wrapper.RealIP).WithTimeout(TimeSpan.FromSeconds(wrapper.DnsblTimeout));
             return;
         }
-        TimeSpan val = TimeSpan.FromMilliseconds(wrapper.Timeout);
         // A null response means the send failed or threw. That case is reported through IsError.
-        HttpResponseMessage val2 = await SendRequestAsync(request).WithTimeout(val);
-        response = val2;
+        response = await SendRequestAsync(request).WithTimeout(TimeSpan.FromMilliseconds(wrapper.Timeout));
         if (response != null)
         {
             // The body is read in full before the timings are used, so the ReadingEnded handler
             // has filled them in. If it never fired, Latency and Speed keep their previous values.
-            byte[] array = await response.Content.ReadAsByteArrayAsync();
+            byte[] body = await response.Content.ReadAsByteArrayAsync();
             if (timeToFirstData.HasValue)
             {
                 wrapper.Latency = (int)timeToFirstData.Value.TotalMilliseconds;
@@ -80,16 +78,16 @@ public sealed class HttpProbe : IDisposable
             {
                 // Kilobytes per second over the whole body: 204800 bytes received in 2 s gives
                 // 100.
-                wrapper.Speed = (double)array.Length / timeToReceiveAllData.Value.TotalSeconds / 1024.0;
+                wrapper.Speed = body.Length / timeToReceiveAllData.Value.TotalSeconds / 1024.0;
             }
             wrapper.Header = response.Headers?.ToString();
-            wrapper.Header += string.Join(string.Empty, proxyHandler.LastRequestData.GetNewCookiesIncludingRedirects().Select(a => string.Format(hc.cah(1012987391), a)));
-            wrapper.ResultBytes = new List<byte>(array);
+            wrapper.Header += string.Join(string.Empty, proxyHandler.LastRequestData.GetNewCookiesIncludingRedirects().Select(cookie => string.Format(hc.cah(1012987391), cookie)));
+            wrapper.ResultBytes = new List<byte>(body);
             // Both bounds are inclusive: a body of exactly ResultBytesMin or ResultBytesMax bytes
             // counts as acceptable.
-            wrapper.ResultBytesOk = !(array.Length < wrapper.ResultBytesMin || array.Length > wrapper.ResultBytesMax);
+            wrapper.ResultBytesOk = !(body.Length < wrapper.ResultBytesMin || body.Length > wrapper.ResultBytesMax);
             wrapper.IsError = false;
-            wrapper.ReturnCode = (long)(int)response.StatusCode;
+            wrapper.ReturnCode = (int)response.StatusCode;
         }
         else
         {
@@ -109,11 +107,11 @@ public sealed class HttpProbe : IDisposable
             dnsblChecker = gg.bvq(wrapper.DnsblBases, wrapper.DnsblTimeout * 1000);
             return;
         }
-        ProxyClient by;
+        ProxyClient proxyClient;
         switch ((ProxyProtocolV4)wrapper.ProxyType)
         {
             case ProxyProtocolV4.SOCKS4:
-                by = new Socks4ProxyClient(wrapper.ProxyAddress, wrapper.Port)
+                proxyClient = new Socks4ProxyClient(wrapper.ProxyAddress, wrapper.Port)
                 {
                     Username = wrapper.Login,
                     Password = wrapper.Pass,
@@ -122,7 +120,7 @@ public sealed class HttpProbe : IDisposable
                 };
                 break;
             case ProxyProtocolV4.SOCKS5:
-                by = new Socks5ProxyClient(wrapper.ProxyAddress, wrapper.Port)
+                proxyClient = new Socks5ProxyClient(wrapper.ProxyAddress, wrapper.Port)
                 {
                     Username = wrapper.Login,
                     Password = wrapper.Pass,
@@ -132,7 +130,7 @@ public sealed class HttpProbe : IDisposable
                 break;
             case ProxyProtocolV4.HTTP:
             default:
-                by = new HttpProxyClient(wrapper.ProxyAddress, wrapper.Port)
+                proxyClient = new HttpProxyClient(wrapper.ProxyAddress, wrapper.Port)
                 {
                     Username = wrapper.Login,
                     Password = wrapper.Pass,
@@ -141,9 +139,9 @@ public sealed class HttpProbe : IDisposable
                 };
                 break;
         }
-        TimeSpan val2 = TimeSpan.FromMilliseconds((double)wrapper.Timeout);
-        proxyHandler = new ProxyHandler(by, val2, val2, val2);
-        proxyHandler.ReadingEnded += delegate(object a, ProxyHandler.MyEventArgs args)
+        TimeSpan timeout = TimeSpan.FromMilliseconds(wrapper.Timeout);
+        proxyHandler = new ProxyHandler(proxyClient, timeout, timeout, timeout);
+        proxyHandler.ReadingEnded += (sender, args) =>
         {
             timeToReceiveAllData = args.TimeTakenToReceiveAllData;
             timeToFirstData = args.TimeTakenToReceiveFirstPortionOfData;
@@ -151,26 +149,19 @@ public sealed class HttpProbe : IDisposable
         if (!string.IsNullOrEmpty(wrapper.POST))
         {
             request = new HttpRequestMessage(HttpMethod.Post, wrapper.TargetAddress);
-            Dictionary<string, string> dictionary = new Dictionary<string, string>();
+            Dictionary<string, string> fields = new Dictionary<string, string>();
             // POST is read as "key=value" pairs separated by ';' and sent form-encoded.
-            string[] array = wrapper.POST.Split(new char[1]
+            foreach (string pair in wrapper.POST.Split(';'))
             {
-                ';'
-            });
-            foreach (string text in array)
-            {
-                string[] array2 = text.Split(new char[1]
-                {
-                    '='
-                });
-                if (array2.Length == 2)
+                string[] keyValue = pair.Split('=');
+                if (keyValue.Length == 2)
                 {
                     // Only pieces with exactly one '=' are kept, so a value that itself contains
                     // '=' is dropped. A repeated key makes Add throw, and construction fails.
-                    dictionary.Add(array2[0], array2[1]);
+                    fields.Add(keyValue[0], keyValue[1]);
                 }
             }
-            request.Content = new FormUrlEncodedContent((IEnumerable<KeyValuePair<string, string>>)dictionary);
+            request.Content = new FormUrlEncodedContent(fields);
         }
         else
         {
@@ -190,18 +181,14 @@ public sealed class HttpProbe : IDisposable
         }
         if (wrapper.AditionalHeaders != null)
         {
-            string[] aditionalHeaders = wrapper.AditionalHeaders;
-            foreach (string text2 in aditionalHeaders)
+            foreach (string header in wrapper.AditionalHeaders)
             {
-                string[] array3 = text2.Split(new char[1]
-                {
-                    ':'
-                });
+                string[] nameValue = header.Split(':');
                 // Only lines with exactly one ':' are added, so a value containing ':' is skipped.
                 // The value is added untrimmed.
-                if (array3.Length == 2)
+                if (nameValue.Length == 2)
                 {
-                    request.Headers.Add(array3[0], array3[1]);
+                    request.Headers.Add(nameValue[0], nameValue[1]);
                 }
             }
         }
@@ -209,22 +196,22 @@ public sealed class HttpProbe : IDisposable
         proxyHandler.AllowAutoRedirect = wrapper.FollowLocation == 1;
         // Passing true makes the client own the handler, so disposing the client also disposes
         // proxyHandler.
-        client = new HttpClient((HttpMessageHandler)proxyHandler, true);
+        client = new HttpClient(proxyHandler, true);
     }
 
-    private async Task<HttpResponseMessage> SendRequestAsync(HttpRequestMessage a)
+    private async Task<HttpResponseMessage> SendRequestAsync(HttpRequestMessage request)
     {
         HttpResponseMessage result = null;
         try
         {
-            result = await client.SendAsync(a).ConfigureAwait(false);
+            result = await client.SendAsync(request).ConfigureAwait(false);
         }
         catch (Exception ex)
         {
             // Exceptions raised after Dispose are not logged.
             if (!disposed)
             {
-                logger.Trace<Exception>(ex);
+                logger.Trace(ex);
             }
         }
         return result;
