@@ -16,7 +16,7 @@ public sealed class HttpProbe : IDisposable
 
     private ProxyHandler proxyHandler;
 
-    private gg dnsblChecker;
+    private DnsblChecker dnsblChecker;
 
     private CurlWrapper wrapper;
 
@@ -60,7 +60,7 @@ public sealed class HttpProbe : IDisposable
         {
             // DnsblTimeout is in seconds here and is passed as milliseconds (×1000) when the
             // checker is created.
-            wrapper.HasInDnsbl = await dnsblChecker.bvi(wrapper.RealIP).WithTimeout(TimeSpan.FromSeconds(wrapper.DnsblTimeout));
+            wrapper.HasInDnsbl = await dnsblChecker.IsListedAsync(wrapper.RealIP).WithTimeout(TimeSpan.FromSeconds(wrapper.DnsblTimeout));
             return;
         }
         // A null response means the send failed or threw. That case is reported through IsError.
@@ -104,7 +104,7 @@ public sealed class HttpProbe : IDisposable
         initialized = true;
         if (wrapper.IsDnsbl)
         {
-            dnsblChecker = gg.bvq(wrapper.DnsblBases, wrapper.DnsblTimeout * 1000);
+            dnsblChecker = DnsblChecker.Create(wrapper.DnsblBases, wrapper.DnsblTimeout * 1000);
             return;
         }
         ProxyClient proxyClient;

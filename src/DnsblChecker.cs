@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 /// <summary>
 /// DNSBL checker: an IP is listed when its reversed octets resolve under any of the zones
 /// </summary>
-internal sealed class gg : IDisposable
+internal sealed class DnsblChecker : IDisposable
 {
     private readonly CancellationTokenSource cancellation = new CancellationTokenSource();
 
@@ -15,11 +15,11 @@ internal sealed class gg : IDisposable
 
     private int timeout;
 
-    public static gg bvq(string[] a, int b) => new gg { bases = a, timeout = b };
+    public static DnsblChecker Create(string[] bases, int timeout) => new DnsblChecker { bases = bases, timeout = timeout };
 
-    public async Task<bool> bvi(string a)
+    public async Task<bool> IsListedAsync(string ip)
     {
-        string reversed = string.Join(".", a.Split('.').Reverse());
+        string reversed = string.Join(".", ip.Split('.').Reverse());
         bool[] listed = await Task.WhenAll(bases.Select(async zone =>
         {
             using var lookup = CancellationTokenSource.CreateLinkedTokenSource(cancellation.Token);
